@@ -25,7 +25,7 @@ namespace SqlServer
             Match size = Regex.Match(declaredType, @"\((\d+)\)");
             if (declaredType.Contains("int"))
                 (Type, Length) = (IntN, 4);
-            else if (declaredType.Contains("float") || declaredType.Contains("real"))
+            else if (declaredType.Contains("float"))
                 (Type, Length) = (FltN, 8);
             else
                 (Type, Length) = (NVarChar, size.Success ? 2 * int.Parse(size.Groups[1].Value) : 8000);
