@@ -1,7 +1,6 @@
 // Stands in for Microsoft SQL Server: writes the TDS tokens of its answers and sends them as
 // tabular-result packets.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Text;
 
@@ -121,14 +120,15 @@ namespace SqlServer
         {
             byte[] message = ((MemoryStream)BaseStream).ToArray();
             int sent = 0;
-            for (byte packetId = 1; sent < message.Length || packetId == 1; packetId++)
+            byte packetId = 0;
+            do
             {
                 int length = Math.Min(PacketSize - 8, message.Length - sent);
-                byte[] header = { 0x04, (byte)(sent + length == message.Length ? 1 : 0), (byte)((length + 8) >> 8), (byte)(length + 8), 0, 0, packetId, 0 };
+                byte[] header = { 0x04, (byte)(sent + length == message.Length ? 1 : 0), (byte)((length + 8) >> 8), (byte)(length + 8), 0, 0, ++packetId, 0 };
                 stream.Write(header);
                 stream.Write(message, sent, length);
                 sent += length;
-            }
+            } while (sent < message.Length);
         }
     }
 }
