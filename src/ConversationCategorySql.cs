@@ -8,7 +8,7 @@ namespace DataAccess
         private string strConnection = Common.DBConst.CONNECTIONSTRING;
         DBAccess objDA = new DBAccess();
         /// <summary>
-        /// A new connection is created on every call and the old one is not closed. An open failure
+        /// A new connection is created on every call and the old one is closed. An open failure
         /// shows only in objDA.isSuccess.
         /// </summary>
         public void ConversationCategory_Sql()

@@ -8,7 +8,7 @@ namespace DataAccess
         private string strConnection = Common.DBConst.CONNECTIONSTRING;
         DBAccess objDA = new DBAccess();
         /// <summary>
-        /// Replaces the connection without closing the old one. An open failure is visible only in
+        /// Closes the old connection and replaces it. An open failure is visible only in
         /// objDA.isSuccess.
         /// </summary>
         public void Conversation_Sql()

@@ -8,7 +8,7 @@ namespace DataAccess
         private string strConnection = Common.DBConst.CONNECTIONSTRING;
         DBAccess objDA = new DBAccess();
         /// <summary>
-        /// Every method calls this first. It replaces the connection without closing the old one,
+        /// Every method calls this first. It closes the old connection and replaces it,
         /// and an open failure surfaces only through isSuccess.
         /// </summary>
         public void Country_Sql()

@@ -22,7 +22,7 @@ namespace DataAccess
 		//Global Variables
 		SqlConnection sqlCon;
         /// <summary>
-        /// Holds the text of the last SqlException caught by Execute. It is never cleared on
+        /// Holds the text of the last exception caught by Execute. It is never cleared on
         /// success.
         /// </summary>
         public string exp;
@@ -33,7 +33,8 @@ namespace DataAccess
 
         public SqlConnection Connect(string strConnectionString)
 		{
-			// Replaces any earlier connection object without closing it.
+			// Closes any earlier connection, returning it to the pool, before replacing it.
+			sqlCon?.Close();
 			return sqlCon = new SqlConnection(strConnectionString);
 		}
         public Boolean Open()
@@ -74,7 +75,7 @@ namespace DataAccess
 				command.ExecuteNonQuery();
                 this.isSuccess = true;
 			}
-			catch(SqlException ex)
+			catch(Exception ex)
 			{
                 this.isSuccess = false;
                 this.exp = ex.ToString();
@@ -95,7 +96,7 @@ namespace DataAccess
 				command.ExecuteNonQuery();
                 this.isSuccess = true;
 			}
-			catch(SqlException ex)
+			catch(Exception ex)
 			{
                 this.isSuccess = false;
                 this.exp = ex.ToString();

@@ -140,8 +140,9 @@ namespace DataAccess
                 {
                     string sqlConnectionString = sqlCon;
                     // SqlBulkCopy opens its own connection from the string. Without a transaction,
-                    // rows already sent before a failure may remain in the table.
-                    using (SqlBulkCopy bulkCopy =new SqlBulkCopy(sqlConnectionString))
+                    // rows already sent before a failure may remain in the table. KeepIdentity keeps
+                    // the sheet's ids, which the other sheets refer to.
+                    using (SqlBulkCopy bulkCopy =new SqlBulkCopy(sqlConnectionString, SqlBulkCopyOptions.KeepIdentity))
                     {
                         try
                         {

@@ -8,7 +8,7 @@ namespace DataAccess
         private string strConnection = Common.DBConst.CONNECTIONSTRING;
         DBAccess objDA = new DBAccess();
         /// <summary>
-        /// Opens a new connection on each call, replacing the previous one without closing it. An
+        /// Opens a new connection on each call, closing and replacing the previous one. An
         /// open failure shows only in objDA.isSuccess.
         /// </summary>
         public void Language_Sql()

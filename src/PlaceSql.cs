@@ -8,7 +8,7 @@ namespace DataAccess
         private string strConnection = Common.DBConst.CONNECTIONSTRING;
         DBAccess objDA = new DBAccess();
         /// <summary>
-        /// Opens a fresh connection on each call without closing the previous one. An open failure
+        /// Opens a fresh connection on each call after closing the previous one. An open failure
         /// is seen only through objDA.isSuccess.
         /// </summary>
         public void Place_Sql()

@@ -13,7 +13,7 @@ namespace DataAccess
         DBAccess objDA = new DBAccess();
         /// <summary>
         /// Builds a new SqlConnection on the shared DBAccess and opens it. The previous connection
-        /// is replaced without being closed. If Open fails, the only sign is objDA.isSuccess being
+        /// is closed and replaced. If Open fails, the only sign is objDA.isSuccess being
         /// false.
         /// </summary>
         public void Country_Sql()

@@ -11,7 +11,7 @@ namespace SqlServer
     /// <summary>One column of a result, with the SQL Server type that its declared type gives.</summary>
     public class Column
     {
-        public const byte IntN = 0x26, FltN = 0x6D, NVarChar = 0xE7;
+        public const byte Int4 = 0x38, IntN = 0x26, FltN = 0x6D, NVarChar = 0xE7;
         public string Name;
         public byte Type;
         /// <summary>Bytes: 4 for int, 8 for float, twice the characters for nvarchar.</summary>

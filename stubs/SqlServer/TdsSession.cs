@@ -185,7 +185,7 @@ namespace SqlServer
             answer.Done(TdsWriter.DoneCount, rows.Count);
         }
 
-        /// <summary>TYPE_INFO of the types the client sends here: intn, fltn and nvarchar.</summary>
+        /// <summary>TYPE_INFO of the types the client sends here: intn, int (a kept identity), fltn and nvarchar.</summary>
         private static Column ReadTypeInfo(BinaryReader request)
         {
             byte type = request.ReadByte();
@@ -197,6 +197,8 @@ namespace SqlServer
             }
             else if (type == Column.IntN || type == Column.FltN)
                 column.Length = request.ReadByte();
+            else if (type == Column.Int4)
+                column.Type = Column.Int4;
             else
                 throw new NotSupportedException("The stand-in does not take values of TDS type " + type + ".");
             return column;
@@ -219,6 +221,8 @@ namespace SqlServer
                 int length = request.ReadUInt16();
                 return length == 0xFFFF ? null : Encoding.Unicode.GetString(request.ReadBytes(length));
             }
+            if (type.Type == Column.Int4)
+                return request.ReadInt32();
             switch (request.ReadByte())
             {
                 case 4: return type.Type == Column.FltN ? (object)request.ReadSingle() : request.ReadInt32();

@@ -44,6 +44,9 @@ namespace DataAccess.Tests
         public void CountrySql_AddsChangesAndDeletes()
         {
             CountrySql countries = new CountrySql();
+            // Each call closes the connection of the call before, so the pool of 100 never runs dry.
+            for (int i = 0; i < 100; i++)
+                countries.select(0);
             Assert.True(countries.insert(new Country { CountryName = "Chile", Flag = "cl.png", Description = null }));
             DataRow added = Row(countries.select(0), "CountryName", "Chile");
             Assert.Equal("", added["Description"]);

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using Xunit;
 
 namespace DataAccess.Tests
@@ -21,14 +22,13 @@ namespace DataAccess.Tests
                 { i => i.importTransportation("Travel.xls"), () => new PlaceSql().select(0, "Transportations"), "Name", "Transportation One,Transportation Two" },
             };
 
-        /// <summary>The sheets number their rows 901 and 902; the server gives them ids of its own.</summary>
+        /// <summary>The sheets number their rows 901 and 902, and the rows keep those ids.</summary>
         [Theory]
         [MemberData(nameof(Imports))]
-        public void Import_LoadsTheSheetWithNewIds(Func<ImportExcelSql, bool> import, Func<DataTable> select, string column, string names)
+        public void Import_LoadsTheSheetKeepingItsIds(Func<ImportExcelSql, bool> import, Func<DataTable> select, string column, string names)
         {
             Assert.True(import(new ImportExcelSql()));
-            foreach (string name in names.Split(','))
-                Assert.DoesNotContain((int)CrudTests.Row(select(), column, name)[0], new[] { 901, 902 });
+            Assert.Equal(new object[] { 901, 902 }, names.Split(',').Select(name => CrudTests.Row(select(), column, name)[0]));
         }
 
         [Fact]
