@@ -22,18 +22,16 @@ namespace DataAccess
             // destination table, because SqlBulkCopy maps columns by position when no mappings are
             // set.
             string sqlcommand = "Select CategoryId,CategoryName FROM [Categories$]";
-            string strsourceFile = excelFile;
             string tableName = "Categories";
-            return this.import(strsourceFile, sqlcon, sqlcommand, tableName);
+            return this.import(excelFile, sqlcon, sqlcommand, tableName);
         }
 
         public bool importLanguage(string excelFile)
         {
             string sqlcon = DBConst.CONNECTIONSTRING;
             string sqlcommand = "Select LanguageId,LanguageName,Flag FROM [Languages$]";
-            string strsourceFile = excelFile;
             string tableName = "Languages";
-            return this.import(strsourceFile, sqlcon, sqlcommand, tableName);
+            return this.import(excelFile, sqlcon, sqlcommand, tableName);
         }
 
         public bool importConversation(string excelFile)
@@ -41,27 +39,24 @@ namespace DataAccess
             string sqlcon = DBConst.CONNECTIONSTRING;
             // The sheet is named Conversation, singular, but the table is Conversations.
             string sqlcommand = "Select Id,LanguageId,CategoryId,Content,BatchId FROM [Conversation$]";
-            string strsourceFile = excelFile;
             string tableName = "Conversations";
-            return this.import(strsourceFile, sqlcon, sqlcommand, tableName);
+            return this.import(excelFile, sqlcon, sqlcommand, tableName);
         }
 
         public bool importCountries(string excelFile)
         {
             string sqlcon = DBConst.CONNECTIONSTRING;
             string sqlcommand = "Select CountryId,CountryName,Flag,Description FROM [Countries$]";
-            string strsourceFile = excelFile;
             string tableName = "Countries";
-            return this.import(strsourceFile, sqlcon,sqlcommand, tableName);
+            return this.import(excelFile, sqlcon,sqlcommand, tableName);
         }
 
         public bool importProvinces(string excelFile)
         {
             string sqlcon = DBConst.CONNECTIONSTRING;
             string sqlcommand = "Select ProvinceId,ProvinceName,CountryId,Description FROM [Provinces$]";
-            string strsourceFile = excelFile;
             string tableName = "Provinces";
-            return this.import(strsourceFile, sqlcon, sqlcommand, tableName);
+            return this.import(excelFile, sqlcon, sqlcommand, tableName);
         }
 
         public bool importHospitals(string excelFile)
@@ -71,44 +66,39 @@ namespace DataAccess
             // column list, so the Hospitals, Restaurants, Hotels, Landscapes and Transportations
             // tables must keep the same column order.
             string sqlcommand = "Select Id,	Address	,Name	,Rank	,Description	,PhoneNumber	,Fax	,X	,Y	,ProvinceId	,Image1	,Image2	,Image3	,Image4,View FROM [Hospitals$]";
-            string strsourceFile = excelFile;
             string tableName = "Hospitals";
-            return this.import(strsourceFile, sqlcon, sqlcommand, tableName);
+            return this.import(excelFile, sqlcon, sqlcommand, tableName);
         }
 
         public bool importRestaurants(string excelFile)
         {
             string sqlcon = DBConst.CONNECTIONSTRING;
             string sqlcommand = "Select Id,	Address	,Name	,Rank	,Description	,PhoneNumber	,Fax	,X	,Y	,ProvinceId	,Image1	,Image2	,Image3	,Image4,View FROM [Restaurants$]";
-            string strsourceFile = excelFile;
             string tableName = "Restaurants";
-            return this.import(strsourceFile, sqlcon, sqlcommand, tableName);
+            return this.import(excelFile, sqlcon, sqlcommand, tableName);
         }
 
         public bool importHotels(string excelFile)
         {
             string sqlcon = DBConst.CONNECTIONSTRING;
             string sqlcommand = "Select Id,	Address	,Name	,Rank	,Description	,PhoneNumber	,Fax	,X	,Y	,ProvinceId	,Image1	,Image2	,Image3	,Image4,View FROM [Hotels$]";
-            string strsourceFile = excelFile;
             string tableName = "Hotels";
-            return this.import(strsourceFile, sqlcon, sqlcommand, tableName);
+            return this.import(excelFile, sqlcon, sqlcommand, tableName);
         }
         public bool importLandscapes(string excelFile)
         {
             string sqlcon = DBConst.CONNECTIONSTRING;
             string sqlcommand = "Select Id,	Address	,Name	,Rank	,Description	,PhoneNumber	,Fax	,X	,Y	,ProvinceId	,Image1	,Image2	,Image3	,Image4,View FROM [Landscapes$]";
-            string strsourceFile = excelFile;
             string tableName = "Landscapes";
-            return this.import(strsourceFile, sqlcon, sqlcommand, tableName);
+            return this.import(excelFile, sqlcon, sqlcommand, tableName);
         }
         public bool importTransportation(string excelFile)
         {
             string sqlcon = DBConst.CONNECTIONSTRING;
             string sqlcommand = "Select Id,	Address	,Name	,Rank	,Description	,PhoneNumber	,Fax	,X	,Y	,ProvinceId	,Image1	,Image2	,Image3	,Image4,View FROM [Transportation$]";
-            string strsourceFile = excelFile;
             // The sheet is Transportation, but the table is Transportations.
             string tableName = "Transportations";
-            return this.import(strsourceFile, sqlcon, sqlcommand, tableName);
+            return this.import(excelFile, sqlcon, sqlcommand, tableName);
         }
         /// <summary>
         /// Returns false if the workbook cannot be opened or the bulk copy fails.
@@ -138,11 +128,10 @@ namespace DataAccess
                 // caller instead of returning false.
                 using (OleDbDataReader dr = Ecommand.ExecuteReader())
                 {
-                    string sqlConnectionString = sqlCon;
                     // SqlBulkCopy opens its own connection from the string. Without a transaction,
                     // rows already sent before a failure may remain in the table. KeepIdentity keeps
                     // the sheet's ids, which the other sheets refer to.
-                    using (SqlBulkCopy bulkCopy =new SqlBulkCopy(sqlConnectionString, SqlBulkCopyOptions.KeepIdentity))
+                    using (SqlBulkCopy bulkCopy =new SqlBulkCopy(sqlCon, SqlBulkCopyOptions.KeepIdentity))
                     {
                         try
                         {
