@@ -36,7 +36,7 @@ namespace DataAccess
             objDA.Execute("INSERT INTO Languages VALUES(@LanguageName,@Flag)",
                 DBAccess.Parameter("@LanguageName", objLanguages.LanguageName),
                 DBAccess.Parameter("@Flag", objLanguages.Flag));
-            // This is false only after a SqlException. The detail is in objDA.exp.
+            // This is false only after Execute caught an exception. The detail is in objDA.exp.
             return objDA.isSuccess;
         }
         public bool update(Languages objLanguages)

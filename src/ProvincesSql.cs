@@ -42,7 +42,7 @@ namespace DataAccess
                 DBAccess.Parameter("@ProvinceName", objProvinces.ProvinceName),
                 DBAccess.Parameter("@CountryId", objProvinces.CountryId),
                 DBAccess.Parameter("@Description", objProvinces.Description));
-            // This is false only when Execute caught a SqlException. The message is then in
+            // This is false only when Execute caught an exception. The message is then in
             // objDA.exp.
             return objDA.isSuccess;
         }
